@@ -50,7 +50,10 @@ namespace Fentetia.Pcee.Editor
 			{
 				// Deleting is done by clearing the name; OnProfileInfoPropertyChanged sees the
 				// empty name and removes the profile through the gateway.
-				base.Profiles.CustomProfiles.FirstOrDefault( x => x.Id == base.Profiles.ActiveProfileId ).Name = null;
+				// A built-in profile has no custom slot, so there is nothing to delete.
+				var profile = base.Profiles.CustomProfiles.FirstOrDefault( x => x.Id == base.Profiles.ActiveProfileId );
+				if( profile != null )
+					profile.Name = null;
 			});
             FlattenEqualizer = new DelegateCommand( FlattenEqualizerExecute );
         }

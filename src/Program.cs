@@ -53,7 +53,8 @@ namespace Fentetia.Pcee.Editor
             var window = Application.Current.MainWindow;
             // Restores a minimized window before activating it, so the existing editor comes to
             // the front.
-            window.WindowState = WindowState.Normal;
+            if( window.WindowState == WindowState.Minimized )
+                window.WindowState = WindowState.Normal;
             window.Activate();
         }
     }

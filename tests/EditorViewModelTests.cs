@@ -209,6 +209,10 @@ namespace Fentetia.Pcee.Editor.Tests
             Assert.Equal( 0, viewModel.Profiles.ActiveProfileId );
             Assert.DoesNotContain( gateway.GetProfiles(), p => p.Id == 4 );
             Assert.True( string.IsNullOrEmpty( viewModel.Profiles.CustomProfiles[ 1 ].Name ) );
+
+            // Profile 0 is built in: deleting while it is active leaves everything as it is.
+            viewModel.DeleteProfile.Execute( null );
+            Assert.Equal( 0, gateway.ActiveProfileId );
         }
 
         [Fact]
