@@ -44,7 +44,7 @@ namespace Fentetia.Pcee.Editor
             {
                 // The arguments are received off the UI thread, so showing the window is queued
                 // onto the dispatcher.
-                Application.Current.Dispatcher.BeginInvoke( new Action( ShowWindow ) );
+                app.Dispatcher.BeginInvoke( new Action( ShowWindow ) );
             }
         }
 
