@@ -120,12 +120,11 @@ namespace Fentetia.Pcee.Editor
         /// </summary>
         public void SetEqualizerValues( float[] eqValues, bool refreshValues )
         {
-            var values = equalizerValuesRaw;
-            for ( var i = 0; i < values.Length; ++i)
+            for ( var i = 0; i < equalizerValuesRaw.Length; ++i)
             {
-                values[i].Gain = eqValues[i];
+                equalizerValuesRaw[i].Gain = eqValues[i];
             }
-            Gateway.SetGraphicEqualizer( values );
+            Gateway.SetGraphicEqualizer( equalizerValuesRaw );
             if( refreshValues )
                 RefreshEqualizerValues();
         }
@@ -240,25 +239,23 @@ namespace Fentetia.Pcee.Editor
         }
         public void FlattenEqualizerExecute()
         {
-            var values = equalizerValuesRaw;
-            for ( var i = 0; i < values.Length; ++i)
+            for ( var i = 0; i < equalizerValuesRaw.Length; ++i)
             {
-                values[ i ].Gain = 0.0f;
+                equalizerValuesRaw[ i ].Gain = 0.0f;
             }
 
-            Gateway.SetGraphicEqualizer( values );
+            Gateway.SetGraphicEqualizer( equalizerValuesRaw );
             RefreshEqualizerValues();
         }
 
         private void SetEqualizerValue( int index, float value )
         {
-            var values = equalizerValuesRaw;
             // Skips the gateway write when the gain is unchanged, which also stops echoes from
             // OnApiGraphicEqualizerChanged writing the same values back.
-            if( values[ index ].Gain != value )
+            if( equalizerValuesRaw[ index ].Gain != value )
             {
-                values[ index ].Gain = value;
-                Gateway.SetGraphicEqualizer( values );
+                equalizerValuesRaw[ index ].Gain = value;
+                Gateway.SetGraphicEqualizer( equalizerValuesRaw );
             }
         }
 
