@@ -51,7 +51,7 @@ namespace Fentetia.Pcee.Editor
 				// Deleting is done by clearing the name; OnProfileInfoPropertyChanged sees the
 				// empty name and removes the profile through the gateway.
 				// A built-in profile has no custom slot, so there is nothing to delete.
-				var profile = base.Profiles.CustomProfiles.FirstOrDefault( x => x.Id == base.Profiles.ActiveProfileId );
+				var profile = Profiles.CustomProfiles.FirstOrDefault( x => x.Id == Profiles.ActiveProfileId );
 				if( profile != null )
 					profile.Name = null;
 			});
@@ -151,7 +151,7 @@ namespace Fentetia.Pcee.Editor
             // The fixed slots must exist before their names can be copied from the gateway.
             EnsureProfilesInitialized();
             var profiles = Gateway.GetProfiles().Where( x => IsCustomProfile( x.Id ) ).ToList();
-            foreach (var profile in base.Profiles.CustomProfiles)
+            foreach (var profile in Profiles.CustomProfiles)
             {
                 // unsubscribe from property changed events before changing name
                 profile.PropertyChanged -= OnProfileInfoPropertyChanged;
@@ -165,7 +165,7 @@ namespace Fentetia.Pcee.Editor
 
         private void EnsureProfilesInitialized()
         {
-            if( base.Profiles.CustomProfiles.Count == 0 )
+            if( Profiles.CustomProfiles.Count == 0 )
             {
                 // Custom profiles use the fixed ids 3 to 8, giving six slots that exist even when
                 // unnamed.
@@ -175,7 +175,7 @@ namespace Fentetia.Pcee.Editor
                 {
                     var profileInfo = new ProfileInfo(id);
                     profileInfo.PropertyChanged += OnProfileInfoPropertyChanged;
-                    base.Profiles.Add( profileInfo );
+                    Profiles.Add( profileInfo );
                 }
             }
         }
@@ -193,28 +193,28 @@ namespace Fentetia.Pcee.Editor
 
                 if( ( string.IsNullOrEmpty( profile.Name ) && !string.IsNullOrEmpty( apiProfile.Name ) ) )
                 {
-                    if( base.Profiles.ActiveProfileId == profile.Id )
+                    if( Profiles.ActiveProfileId == profile.Id )
                     {
                         // The active profile is moved to id 0 before deletion so the one being
                         // removed is no longer active.
-                        base.Profiles.ActiveProfileId = 0;
+                        Profiles.ActiveProfileId = 0;
                     }
                     Gateway.DeleteCustomProfile( profile.Id );
                 }
                 else if( ( !string.IsNullOrEmpty( profile.Name ) && string.IsNullOrEmpty( apiProfile.Name ) ) )
                 {
                     Gateway.CreateCustomProfile( profile.Id, profile.Name );
-                    if( base.Profiles.ActiveProfileId != profile.Id )
+                    if( Profiles.ActiveProfileId != profile.Id )
                     {
-                        base.Profiles.ActiveProfileId = profile.Id;
+                        Profiles.ActiveProfileId = profile.Id;
                     }
                 }
                 else if( ( !string.IsNullOrEmpty( profile.Name ) && !string.IsNullOrEmpty( apiProfile.Name ) ) && profile.Name != apiProfile.Name )
                 {
                     Gateway.SetCustomProfileName( profile.Id, profile.Name );
-                    if( base.Profiles.ActiveProfileId != profile.Id )
+                    if( Profiles.ActiveProfileId != profile.Id )
                     {
-                        base.Profiles.ActiveProfileId = profile.Id;
+                        Profiles.ActiveProfileId = profile.Id;
                     }
                 }
             }
