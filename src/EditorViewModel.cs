@@ -169,9 +169,7 @@ namespace Fentetia.Pcee.Editor
             {
                 // Custom profiles use the fixed ids 3 to 8, giving six slots that exist even when
                 // unnamed.
-                for(int id = 3;
-                    id < 9;
-                    id++ )
+                for( int id = 3; id < 9; id++ )
                 {
                     var profileInfo = new ProfileInfo(id);
                     profileInfo.PropertyChanged += OnProfileInfoPropertyChanged;
